@@ -11,9 +11,9 @@ namespace FirefoxRegressionFinder
     {
         #region Constants
 
-        public const string DownloadBaseHost = @"https://ftp.mozilla.org";
+        public static readonly string DownloadBaseHost = Environment.GetEnvironmentVariable("FIREFOX_DOWNLOAD_HOST") ?? @"https://ftp.mozilla.org";
         public const string DownloadReleasesFolder = @"/pub/firefox/releases/";
-        public const string DownloadBaseUrl = DownloadBaseHost + DownloadReleasesFolder;
+        public static readonly string DownloadBaseUrl = DownloadBaseHost + DownloadReleasesFolder;
         public const string Localization = @"en-US";
 
         #endregion

@@ -1,0 +1,10 @@
+namespace FirefoxRegressionFinder
+{
+    /// <summary>
+    /// The platform whose build GetFullDownloadUrl points at.
+    /// </summary>
+    public enum FirefoxVersionPlatform
+    {
+        Win32
+    }
+}
