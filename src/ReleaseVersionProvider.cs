@@ -82,7 +82,8 @@ namespace FirefoxRegressionFinder
             try
             {
                 progress.Report("Downloading Firefox " + version.VersionName);
-                using (var client = new HttpClient())
+                // No time limit: a full installer can take longer than HttpClient's default 100 s.
+                using (var client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan })
                 using (var response = await client.GetAsync(version.GetFullDownloadUrl(FirefoxVersionPlatform.Win32)))
                 {
                     response.EnsureSuccessStatusCode();
