@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Diagnostics;
 using System.IO.Compression;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace FirefoxRegressionFinder
@@ -51,11 +52,11 @@ namespace FirefoxRegressionFinder
 
         #region Event Handlers
 
-        private void startButton_Click(object sender, EventArgs e)
+        private async void startButton_Click(object sender, EventArgs e)
         {
             var progress = new ProgressForm();
             KillRunningFirefoxProcesses();
-            InstallAndRunFirefoxs(this.SelectedStartVersion, this.SelectedEndVersion, progress);
+            await InstallAndRunFirefoxs(this.SelectedStartVersion, this.SelectedEndVersion, progress);
             // Silent here because the session has already ended and the user was asked once before
             // it began.
             KillRunningFirefoxProcesses(true);
@@ -103,7 +104,7 @@ namespace FirefoxRegressionFinder
         /// Bisects between a known good version (currentVersion) and a known bad one (endVersion),
         /// asking the user after each run.
         /// </summary>
-        private async void InstallAndRunFirefoxs(FirefoxVersion selectedStartVersion, FirefoxVersion selectedEndVersion, IProgress<string> progress)
+        private async Task InstallAndRunFirefoxs(FirefoxVersion selectedStartVersion, FirefoxVersion selectedEndVersion, IProgress<string> progress)
         {
             try
             {
@@ -204,9 +205,13 @@ namespace FirefoxRegressionFinder
                         if (retryRes != System.Windows.Forms.DialogResult.Retry) return;
                     }
 
-                    // An install failure inside the loop is not checked, so the next run uses
-                    // whatever installFolder holds.
+                    // A version that fails to install here ends the session.
                     installFolder = await provider.InstallAsync(nextVersion, progress);
+                    if (installFolder == null)
+                    {
+                        MessageBox.Show(this, string.Format("Wasn't able to install Firefox version {0}.", nextVersion.VersionName));
+                        return;
+                    }
                 }
 
                 MessageBox.Show(this, string.Format("Regression found at firefox verison {0}", result), "Result.");

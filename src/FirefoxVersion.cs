@@ -45,8 +45,7 @@ namespace FirefoxRegressionFinder
             // non-numeric parts throws here.
             var nameParts = VersionName.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             MajorVersion = short.Parse(nameParts[0]);
-            // A "b" may sit in the minor part ("x.yb2") or the patch part ("x.y.zb2"); in the
-            // latter case MinorVersion stays zero.
+            // A "b" may sit in the minor part ("x.yb2") or the patch part ("x.y.zb2").
             if (Beta)
             {
                 if (nameParts[1].Contains("b"))
@@ -58,6 +57,7 @@ namespace FirefoxRegressionFinder
                 else if (nameParts[2].Contains("b"))
                 {
                     // starts x.x.xb
+                    MinorVersion = short.Parse(nameParts[1]);
                     var betabits = nameParts[2].Split('b');
                     PatchVersion = short.Parse(betabits[0]);
                     BetaVersion = short.Parse(betabits[1]);
@@ -134,7 +134,7 @@ namespace FirefoxRegressionFinder
 
         /// <summary>
         /// Equality goes through the comparer, so two names that parse to the same numbers and
-        /// flags count as equal even though their hash codes, from VersionName, differ.
+        /// flags count as equal; the hash code comes from those numbers and flags to match.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -143,7 +143,7 @@ namespace FirefoxRegressionFinder
         }
         public override int GetHashCode()
         {
-            return VersionName.GetHashCode();
+            return new { ExtendedSupportRelease, Beta, ReleaseCandidate, MajorVersion, MinorVersion, PatchVersion, BetaVersion, ReleaseCandidateVersion }.GetHashCode();
         }
         public static bool operator ==(FirefoxVersion lhs, FirefoxVersion rhs)
         {

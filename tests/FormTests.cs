@@ -118,6 +118,7 @@ namespace FirefoxRegressionFinder.Tests
         [InlineData("30.0", 30, "Retry", "30.0 30.0", "Your selected From version 30.0 already contains the regression. Please pick an earlier From version.")]
         [InlineData("30.0", 36, "Retry", "30.0 30.0 32.0 34.0 35.0", "Your selected To version 35.0 does not contains the regression. Please pick an later To version.")]
         [InlineData("30.0", 33, "Cancel", "30.0", "Do you want to Retry current version ")]
+        [InlineData("5.0", 30, "Retry", "5.0 5.0 31.0 30.0", "Wasn't able to install Firefox version 29.0.")]
         public void StartBisectsToTheFirstBadRelease(string from, int firstBadMajor, string retryAnswer, string runs, string lastMessage)
         {
             const string url = "http://127.0.0.1/regression.html";

@@ -18,7 +18,7 @@ namespace FirefoxRegressionFinder.Tests
         [InlineData("31.0", "31.0.0")]
         [InlineData("3.6.28", "3.6.28")]
         [InlineData("31.0b3", "31.0.0b3")]
-        [InlineData("3.6.3b1", "3.0.3b1")]
+        [InlineData("3.6.3b1", "3.6.3b1")]
         [InlineData("3.0rc2", "3.0.0rc2")]
         [InlineData("24.1.0esr", "24.1.0esr")]
         public void ParsesReleaseNames(string name, string parsed)
