@@ -67,9 +67,9 @@ namespace FirefoxRegressionFinder
             {
                 // "2rc1" splits into ["2", "1"], giving minor 2 and candidate 1; a bare "2rc"
                 // leaves ReleaseCandidateVersion at zero.
-                var betabits = nameParts[1].Split(new[] { "rc" }, StringSplitOptions.RemoveEmptyEntries);
-                MinorVersion = short.Parse(betabits[0]);
-                if (betabits.Length > 1) ReleaseCandidateVersion = short.Parse(betabits[1]);
+                var candidateBits = nameParts[1].Split(new[] { "rc" }, StringSplitOptions.RemoveEmptyEntries);
+                MinorVersion = short.Parse(candidateBits[0]);
+                if (candidateBits.Length > 1) ReleaseCandidateVersion = short.Parse(candidateBits[1]);
             }
             else if (ExtendedSupportRelease)
             {
