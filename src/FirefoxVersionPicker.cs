@@ -76,10 +76,8 @@ namespace FirefoxRegressionFinder
             if (!between.Any()) return FirefoxVersion.Null;
             // Index is rounded down over the range including end, e.g. five versions after start
             // give index 2, two give index 0, one gives end itself.
-            var middleIt = between.Count() - 1;
-
             return between
-                .Skip(middleIt / 2)
+                .Skip((between.Count() - 1) / 2)
                 .FirstOrDefault();
         }
 
