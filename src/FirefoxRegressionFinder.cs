@@ -72,10 +72,10 @@ namespace FirefoxRegressionFinder
 
             if (!silent && running.Any())
                 MessageBox.Show(this, "Existing firefox processes detected - Click Ok to end them.");
-            foreach (var result in running)
+            foreach (var process in running)
                 try
                 {
-                    result.Kill();
+                    process.Kill();
                 }
                 catch { }
         }
