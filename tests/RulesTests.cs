@@ -51,7 +51,7 @@ namespace FirefoxRegressionFinder.Tests
         }
 
         [Fact]
-        public void PickerFindsNeighboursAndMiddleOrNull()
+        public void PickerFindsNextAndMiddleOrNull()
         {
             var versions = Versions("33.0 30.0 34.0 31.0 32.0");
             Func<string, FirefoxVersion> v = x => new FirefoxVersion(x);
@@ -59,8 +59,6 @@ namespace FirefoxRegressionFinder.Tests
             Assert.Equal("32.0", FirefoxVersionPicker.Next(versions, v("31.0")).VersionName);
             Assert.Equal(FirefoxVersion.Null, FirefoxVersionPicker.Next(versions, v("34.0")));
             Assert.Equal(FirefoxVersion.Null, FirefoxVersionPicker.Next(versions, v("29.0")));
-            Assert.Equal("30.0", FirefoxVersionPicker.Previous(versions, v("31.0")).VersionName);
-            Assert.Equal(FirefoxVersion.Null, FirefoxVersionPicker.Previous(versions, v("30.0")));
             Assert.Equal("32.0", FirefoxVersionPicker.Middle(versions, v("30.0"), v("34.0")).VersionName);
             Assert.Equal("34.0", FirefoxVersionPicker.Middle(versions, v("33.0"), v("34.0")).VersionName);
             Assert.Equal(FirefoxVersion.Null, FirefoxVersionPicker.Middle(versions, v("34.0"), v("30.0")));
